@@ -1,8 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using System.IO.IsolatedStorage;
 using Expression.Blend.SampleData.FontSizeDataSource;
 
@@ -130,6 +128,7 @@ namespace EngadgetChina
             IsolatedStorageSettings.ApplicationSettings["Language"] = actLang;
 
             ItemViewModel.CurrentLanguage = actLang.LanguageName;
+            ItemViewModel.CurrentFeedsUrl = actLang.FeedsUrl;
             
         }
 
