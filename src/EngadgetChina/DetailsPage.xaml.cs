@@ -64,6 +64,7 @@ namespace EngadgetChina
             {
                 int selectedPost = int.Parse(selectedItem);
                 NewsBroswer.NavigateToString(ConvertExtendedASCII("<body bgcolor=" + AppSettings.NightModeSettings.NightModeBackgroundColor + "><h2>" + App.ViewModel.Items[selectedPost].ItemTitle + "</h2><font size=" + ItemViewModel.CurDetailsFontSizeValue.ToString() + ">" + App.ViewModel.Items[selectedPost].ItemDetail + "</font></body>"));
+                NewsBroswer.LoadCompleted -= NewsBroswer_LoadCompleted;
                 NewsBroswer.LoadCompleted+=new System.Windows.Navigation.LoadCompletedEventHandler(NewsBroswer_LoadCompleted);
             }
         }

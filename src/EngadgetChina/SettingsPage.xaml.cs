@@ -104,6 +104,8 @@ namespace EngadgetChina
                 NightModeToggleSwitch.IsChecked = false;
             }
 
+            fontSizeListPicker.SelectionChanged -= fontSizeListPicker_SelectionChanged;
+            LanguageListPicker.SelectionChanged -= LanguageListPicker_SelectionChanged;
             fontSizeListPicker.SelectionChanged+=new SelectionChangedEventHandler(fontSizeListPicker_SelectionChanged);
             LanguageListPicker.SelectionChanged += new SelectionChangedEventHandler(LanguageListPicker_SelectionChanged);
         }
