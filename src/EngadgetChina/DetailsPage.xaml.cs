@@ -63,13 +63,13 @@ namespace EngadgetChina
             if (this.NavigationContext.QueryString.TryGetValue("selectedItem", out selectedItem))
             {
                 int selectedPost = int.Parse(selectedItem);
-                NewsBroswer.NavigateToString(ConvertExtendedASCII("<body bgcolor=" + AppSettings.NightModeSettings.NightModeBackgroundColor + "><h2>" + App.ViewModel.Items[selectedPost].ItemTitle + "</h2><font size=" + ItemViewModel.CurDetailsFontSizeValue.ToString() + ">" + App.ViewModel.Items[selectedPost].ItemDetail + "</font></body>"));
-                NewsBroswer.LoadCompleted -= NewsBroswer_LoadCompleted;
-                NewsBroswer.LoadCompleted+=new System.Windows.Navigation.LoadCompletedEventHandler(NewsBroswer_LoadCompleted);
+                NewsBrowser.NavigateToString(ConvertExtendedASCII("<body bgcolor=" + AppSettings.NightModeSettings.NightModeBackgroundColor + "><h2>" + App.ViewModel.Items[selectedPost].ItemTitle + "</h2><font size=" + ItemViewModel.CurDetailsFontSizeValue.ToString() + ">" + App.ViewModel.Items[selectedPost].ItemDetail + "</font></body>"));
+                NewsBrowser.LoadCompleted -= NewsBrowser_LoadCompleted;
+                NewsBrowser.LoadCompleted+=new System.Windows.Navigation.LoadCompletedEventHandler(NewsBrowser_LoadCompleted);
             }
         }
 
-        private void NewsBroswer_LoadCompleted(object sender, System.Windows.Navigation.NavigationEventArgs e)
+        private void NewsBrowser_LoadCompleted(object sender, System.Windows.Navigation.NavigationEventArgs e)
         {
             progressStackPanel.Visibility = Visibility.Collapsed;
         }
