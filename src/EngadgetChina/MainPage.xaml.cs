@@ -96,7 +96,7 @@ namespace EngadgetChina
             }
             else
             {
-                MessageBoxResult result = MessageBox.Show(
+                MessageBox.Show(
                 "Network error, please try again later.",
                 "Engadget Int'l",
                 MessageBoxButton.OK);
